@@ -231,6 +231,12 @@ namespace test
             }
         }
 
+        public static void Main()
+        {
+            InitializeProgram();
+            ProcessBmpFile();
+        }
+
         public static void DoNothing()
         {
         }
