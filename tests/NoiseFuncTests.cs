@@ -36,9 +36,11 @@ namespace tests
                         expected[row][j] = ((byte)(i + 1), (byte)(j + 1), 7);
                 }
 
-            Assert.Equal(expected, Colours(NoiseFunc.NoiseFunc.GetWaveNoise(source, 3)));
-            Assert.Equal((byte)0, expected[0][5].Item1);
-            Assert.Equal((byte)0, expected[3][18].Item1);
+            var waved = Colours(NoiseFunc.NoiseFunc.GetWaveNoise(source, 3));
+
+            Assert.Equal(expected, waved);
+            Assert.Equal(default, waved[0][5]);     //shift +2: nothing lands in row 0
+            Assert.Equal(default, waved[3][18]);    //shift -2: nothing lands in row 3
         }
 
         [Fact]
