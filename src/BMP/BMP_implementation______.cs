@@ -143,17 +143,14 @@ namespace BMP
         public static List<List<Pixel>> ConcatPixels(List<List<Pixel>> first, List<List<Pixel>> second, List<List<Pixel>> third, List<List<Pixel>> orig)
         {
             List<List<Pixel>> all = new List<List<Pixel>>();
-            for (int i = 0; i < height; i++)
+            foreach (var (left, right) in new[] { (first, second), (third, orig) })
             {
-                List<Pixel> row = new List<Pixel>(first[i]);
-                row.AddRange(second[i]);
-                all.Add(row);
-            }
-            for (int i = 0; i < height; i++)
-            {
-                List<Pixel> row = new List<Pixel>(third[i]);
-                row.AddRange(orig[i]);
-                all.Add(row);
+                for (int i = 0; i < height; i++)
+                {
+                    List<Pixel> row = new List<Pixel>(left[i]);
+                    row.AddRange(right[i]);
+                    all.Add(row);
+                }
             }
             return all;
         }
