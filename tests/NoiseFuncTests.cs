@@ -69,9 +69,13 @@ namespace tests
         [Fact]
         public void RandomWaveLeavesColumnZeroInPlace()
         {
-            var noisy = NoiseFunc.NoiseFunc.GetRandomWave(Image(6, 5), 3);
+            var source = Image(6, 5);
+            var before = Colours(source);
+
+            var noisy = NoiseFunc.NoiseFunc.GetRandomWave(source, 3);
 
             Assert.Equal(Enumerable.Range(1, 5).Select(i => (byte)i), noisy.Select(row => row[0].Red));
+            Assert.Equal(before, Colours(source));     //shifted colours are not written into pixels still to be read
         }
     }
 }

@@ -111,9 +111,16 @@ namespace NoiseFunc
             uint columnNumber;
             uint rowNumber;
 
-            // This copies only the outer list, so NoisePixels and pixels share the same Pixel
-            // objects. Writes here can change source pixels that have not been read yet.
-            List<List<Pixel>> NoisePixels = new List<List<Pixel>>(pixels);
+            // The output starts as a copy of the input with its own Pixel objects, so the writes
+            // below never change source pixels that have not been read yet.
+            List<List<Pixel>> NoisePixels = new List<List<Pixel>>();
+            foreach (var i in pixels)
+            {
+                var temp = new List<Pixel>();
+                foreach (var j in i)
+                    temp.Add(new Pixel(j.Red, j.Green, j.Blue));
+                NoisePixels.Add(temp);
+            }
             //Волна y = amplitude*sin(random * 2pi * x / 127)
 
             for (uint i = 0; i <= BMP.BMP.height - 1; i++)
@@ -162,7 +169,7 @@ namespace NoiseFunc
             B /= divisionNumber;
 
 
-            return new Pixel((byte)R, (byte)G, (byte)B);
+            return new Pixel((byte)Math.Clamp(R, 0, 255), (byte)Math.Clamp(G, 0, 255), (byte)Math.Clamp(B, 0, 255));
         }
 
         /// <summary>

@@ -104,8 +104,8 @@ namespace test
                     PABCSystem.PABCSystem.Writeln("Width = ", BMP.BMP.width, " | Height = ", BMP.BMP.height);         //Выводим ширину и высоту
                     pixelsRowArray = BMP.BMP.GetPixelsByteArray(RowData);  //Получить байтовый массив, включающий данные о пикселях
 
-                    // Each effect gets its own BuildPixels copy, because GetGlassNoise and
-                    // GetRandomWave change the Pixel objects they are given.
+                    // Each effect gets its own BuildPixels copy, because GetGlassNoise changes
+                    // the Pixel objects it is given.
                     orig = BMP.BMP.BuildPixels(pixelsRowArray);    //Получаем двумерный массив, составленный из структуры пикселей
                     glassPixels = BMP.BMP.BuildPixels(pixelsRowArray);
                     wavePixels = BMP.BMP.BuildPixels(pixelsRowArray);               //Получаем двумерный массив, составленный из структуры пикселей
