@@ -61,7 +61,7 @@ namespace test
             PABCSystem.PABCSystem.Rewrite(saveFile);                         //Открываем бин.файл
             for (int i = 0; i <= bmp.Length - 1; i++)
             {       //Цикл записи массива байтов в файл
-                PABCSystem.PABCSystem.Write((AbstractBinaryFile)saveFile, bmp[i]);
+                PABCSystem.PABCSystem.Write(saveFile, bmp[i]);
             }
             PABCSystem.PABCSystem.Close(saveFile);                  //Закрыть бинарный файл сохранения
             PABCSystem.PABCSystem.Writeln("BMP saved to ", Filename);
