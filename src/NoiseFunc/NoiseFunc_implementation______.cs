@@ -34,22 +34,22 @@ namespace NoiseFunc
                         // The offset is Random(1, 2) * GlassMultiplex added to i and j, so a pixel
                         // only ever swaps with one below and to the right of it. Example: i=10
                         // with a multiplier of 3 gives row 13 or 16.
-                        columnNumber = (uint)(i + PABCSystem.PABCSystem.Random(1, 2) * GlassMultiplex);
-                        rowNumber = (uint)(j + PABCSystem.PABCSystem.Random(1, 2) * GlassMultiplex);
+                        rowNumber = (uint)(i + PABCSystem.PABCSystem.Random(1, 2) * GlassMultiplex);
+                        columnNumber = (uint)(j + PABCSystem.PABCSystem.Random(1, 2) * GlassMultiplex);
 
                         // The first pixel's colours are saved before it is overwritten. Without
                         // this copy the second pixel would receive its own colour back and the
                         // swap would become a plain copy.
                         Pixel temp = new Pixel(NoisePixels[(int)i][(int)j].Red, NoisePixels[(int)i][(int)j].Green, NoisePixels[(int)i][(int)j].Blue);//Запоминаем временный пиксель
 
-                        NoisePixels[(int)i][(int)j].SetRed(NoisePixels[(int)columnNumber][(int)rowNumber].Red);//Заменяем  красный первого пикселя
-                        NoisePixels[(int)columnNumber][(int)rowNumber].SetRed(temp.Red);//Заменяем красный второго пикселя
+                        NoisePixels[(int)i][(int)j].SetRed(NoisePixels[(int)rowNumber][(int)columnNumber].Red);//Заменяем  красный первого пикселя
+                        NoisePixels[(int)rowNumber][(int)columnNumber].SetRed(temp.Red);//Заменяем красный второго пикселя
 
-                        NoisePixels[(int)i][(int)j].SetGreen(NoisePixels[(int)columnNumber][(int)rowNumber].Green);//зел первого пикселя
-                        NoisePixels[(int)columnNumber][(int)rowNumber].SetGreen(temp.Green);//зел второго  пикселя
+                        NoisePixels[(int)i][(int)j].SetGreen(NoisePixels[(int)rowNumber][(int)columnNumber].Green);//зел первого пикселя
+                        NoisePixels[(int)rowNumber][(int)columnNumber].SetGreen(temp.Green);//зел второго  пикселя
 
-                        NoisePixels[(int)i][(int)j].SetBlue(NoisePixels[(int)columnNumber][(int)rowNumber].Blue);//син первого 
-                        NoisePixels[(int)columnNumber][(int)rowNumber].SetBlue(temp.Blue);//син второго 
+                        NoisePixels[(int)i][(int)j].SetBlue(NoisePixels[(int)rowNumber][(int)columnNumber].Blue);//син первого 
+                        NoisePixels[(int)rowNumber][(int)columnNumber].SetBlue(temp.Blue);//син второго 
                     }
                     catch (Exception) { }
                 }
@@ -63,7 +63,6 @@ namespace NoiseFunc
         /// <param name="amplitude">Амплитуда волны</param>
         public static List<List<Pixel>> GetWaveNoise(List<List<Pixel>> pixels, int amplitude)
         {
-            uint columnNumber;
             uint rowNumber;
             // The output starts as a fresh black image of the same shape. Cells that no source
             // pixel lands on stay black, and the input is not changed.
@@ -86,13 +85,12 @@ namespace NoiseFunc
                     // repeats every 30 columns. Example: amplitude 10 at j=7 gives
                     // floor(10*sin(1.466)) = 9. A negative shift near the top wraps to a huge uint
                     // and is thrown away by the catch below.
-                    columnNumber = (uint)(i + PABCSystem.PABCSystem.Floor(amplitude * PABCSystem.PABCSystem.Sin(((2 * Math.PI) * j) / 30)));
-                    rowNumber = j;
+                    rowNumber = (uint)(i + PABCSystem.PABCSystem.Floor(amplitude * PABCSystem.PABCSystem.Sin(((2 * Math.PI) * j) / 30)));
                     try
                     {
-                        NoisePixels[(int)columnNumber][(int)rowNumber].Red = pixels[(int)i][(int)j].Red;
-                        NoisePixels[(int)columnNumber][(int)rowNumber].Green = pixels[(int)i][(int)j].Green;
-                        NoisePixels[(int)columnNumber][(int)rowNumber].Blue = pixels[(int)i][(int)j].Blue;
+                        NoisePixels[(int)rowNumber][(int)j].Red = pixels[(int)i][(int)j].Red;
+                        NoisePixels[(int)rowNumber][(int)j].Green = pixels[(int)i][(int)j].Green;
+                        NoisePixels[(int)rowNumber][(int)j].Blue = pixels[(int)i][(int)j].Blue;
                     }
                     catch (Exception) { }
                 }
@@ -108,7 +106,6 @@ namespace NoiseFunc
         {
             PABCSystem.PABCSystem.Randomize();
 
-            uint columnNumber;
             uint rowNumber;
 
             // The output starts as a copy of the input with its own Pixel objects, so the writes
@@ -129,14 +126,13 @@ namespace NoiseFunc
                 {
                     // Each column draws a new random multiplier from Random(512), so the shift
                     // changes from column to column instead of following a smooth wave.
-                    columnNumber = (uint)(i + PABCSystem.PABCSystem.Floor(amplitude * PABCSystem.PABCSystem.Sin(PABCSystem.PABCSystem.Random(512) * 2 * Math.PI * j / 127))); //Амплитуда по высоте
-                    rowNumber = j;
+                    rowNumber = (uint)(i + PABCSystem.PABCSystem.Floor(amplitude * PABCSystem.PABCSystem.Sin(PABCSystem.PABCSystem.Random(512) * 2 * Math.PI * j / 127))); //Амплитуда по высоте
 
                     try
                     {
-                        NoisePixels[(int)columnNumber][(int)rowNumber].Red = pixels[(int)i][(int)j].Red;
-                        NoisePixels[(int)columnNumber][(int)rowNumber].Green = pixels[(int)i][(int)j].Green;
-                        NoisePixels[(int)columnNumber][(int)rowNumber].Blue = pixels[(int)i][(int)j].Blue;
+                        NoisePixels[(int)rowNumber][(int)j].Red = pixels[(int)i][(int)j].Red;
+                        NoisePixels[(int)rowNumber][(int)j].Green = pixels[(int)i][(int)j].Green;
+                        NoisePixels[(int)rowNumber][(int)j].Blue = pixels[(int)i][(int)j].Blue;
                     }
                     catch (Exception) { }
                 }
