@@ -67,12 +67,12 @@ namespace NoiseFunc
             // The output starts as a fresh black image of the same shape. Cells that no source
             // pixel lands on stay black, and the input is not changed.
             List<List<Pixel>> NoisePixels = new List<List<Pixel>>();
-            foreach (var i in pixels)
+            foreach (var row in pixels)
             {
-                var temp = new List<Pixel>();
-                foreach (var j in i)
-                    temp.Add(new Pixel(0, 0, 0));
-                NoisePixels.Add(temp);
+                var newRow = new List<Pixel>();
+                foreach (var pixel in row)
+                    newRow.Add(new Pixel(0, 0, 0));
+                NoisePixels.Add(newRow);
             }
 
             //Волна: y = amplitude*sin(2pi*x/30)
@@ -111,12 +111,12 @@ namespace NoiseFunc
             // The output starts as a copy of the input with its own Pixel objects, so the writes
             // below never change source pixels that have not been read yet.
             List<List<Pixel>> NoisePixels = new List<List<Pixel>>();
-            foreach (var i in pixels)
+            foreach (var row in pixels)
             {
-                var temp = new List<Pixel>();
-                foreach (var j in i)
-                    temp.Add(new Pixel(j.Red, j.Green, j.Blue));
-                NoisePixels.Add(temp);
+                var newRow = new List<Pixel>();
+                foreach (var pixel in row)
+                    newRow.Add(new Pixel(pixel.Red, pixel.Green, pixel.Blue));
+                NoisePixels.Add(newRow);
             }
             //Волна y = amplitude*sin(random * 2pi * x / 127)
 
@@ -177,12 +177,12 @@ namespace NoiseFunc
             byte[,] mask = new byte[3, 3];
             Pixel[,] temp = new Pixel[3, 3];
             List<List<Pixel>> blurPixels = new List<List<Pixel>>();
-            foreach (var i in pixels)
+            foreach (var row in pixels)
             {
-                var _temp = new List<Pixel>();
-                foreach (var j in i)
-                    _temp.Add(new Pixel(0, 0, 0));
-                blurPixels.Add(_temp);
+                var newRow = new List<Pixel>();
+                foreach (var pixel in row)
+                    newRow.Add(new Pixel(0, 0, 0));
+                blurPixels.Add(newRow);
             }
 
             for (var i = 0; i <= 2; i++)
