@@ -69,7 +69,7 @@ namespace test
 
         public static void ProcessBmpFile()
         {
-            #region 1. Получаем байтовое представление изображения, создаем дубликат
+            #region Получаем байтовое представление изображения, создаем дубликат
 
             RowData = LoadFile(SOURCE);                     //Получаем байтовый массив
             int glassCoeff = 0;                             //Коэффициент шума стекла
@@ -113,7 +113,7 @@ namespace test
                     blurPixels = BMP.BMP.BuildPixels(pixelsRowArray);
                     #endregion
 
-                    #region 3. Накладываем шумы
+                    #region Накладываем шумы
 
 
                     PABCSystem.PABCSystem.Write("Enter glass coefficient: ");
@@ -195,7 +195,7 @@ namespace test
                     SaveToFile("newB.bmp", RowData);
                     #endregion
 
-                    #region 5. Собираем общее изображение из 4 кусочков
+                    #region Собираем общее изображение из 4 кусочков
                     // The combined image puts glass, wave, blur and the original into the four
                     // tiles. The random-wave result is left out of it.
                     all = BMP.BMP.ConcatPixels(GlassNoisePixels, wave, blur, orig);
